@@ -27,6 +27,7 @@ namespace Calculator
             set
             {
                 currentNumber = value;
+                decimals = 0;
                 OnPropertyChanged("CurrentNumber");
             }
         }
@@ -46,6 +47,11 @@ namespace Calculator
             }
         }
         public bool IsLeftPane = true; // left pane when adding numbers, not counting decimal point
+        /// <summary>
+        /// Counts the digits entered after the point, zeros included. Any other change of
+        /// CurrentNumber sets it back to 0.
+        /// </summary>
+        private int decimals = 0;
         //Calculator functions
 
         private KeyValuePair<FnType , double> expandItem;
@@ -126,7 +132,7 @@ namespace Calculator
                 currentNumber = 0.0;
                 fnpassed = false;
                 mempassed = false;
-                IsLeftPane = true;
+                decimals = 0;
             }
 
             if (IsLeftPane)
@@ -145,15 +151,15 @@ namespace Calculator
                 }
             }
             else {
-                // Splits off the fraction, appends the digit and then divides until the result is
-                // below 1. This branch has no MaxValue check.
-                double leftpane = Math.Floor(currentNumber);
-                double rightpane = currentNumber - leftpane;
-                double newrightpane = Helpers.TakeRightPane(rightpane) * 10 + num;
-                while (newrightpane >= 1) {
-                    newrightpane /= 10;
-                }
-                CurrentNumber = leftpane + newrightpane;
+                // Splits off the fraction of the magnitude, appends the digit after the decimals
+                // entered so far and puts the sign back. This branch has no MaxValue check.
+                double leftpane = Math.Floor(Math.Abs(currentNumber));
+                double rightpane = Math.Abs(currentNumber) - leftpane;
+                int places = decimals;
+                double newrightpane = Helpers.TakeRightPane(rightpane, ref places) * 10 + num;
+                newrightpane /= Math.Pow(10, places + 1);
+                CurrentNumber = currentNumber < 0 ? -(leftpane + newrightpane) : leftpane + newrightpane;
+                decimals = places + 1;
             }
 
         }
@@ -204,6 +210,8 @@ namespace Calculator
 
         public void FCalculate(FnType fntype, bool frmbutton = false)
         {
+            // Every call finishes the number, so a point pressed next belongs to the new one.
+            IsLeftPane = true;
             // With no operator pending, a button press only marks the number as finished.
             if (frmbutton && this.FnType == FnType.Empty) { fnpassed = true; return; }
             if (!fnpassed)
@@ -271,12 +279,14 @@ namespace Calculator
         public void FMemSum()
         {
             mempassed = true;
+            IsLeftPane = true;
             MemNumber += CurrentNumber;
         }
 
         public void FMemSubract()
         {
             mempassed = true;
+            IsLeftPane = true;
             MemNumber -= CurrentNumber;
         }
 
@@ -290,10 +300,13 @@ namespace Calculator
 
         public void TakeFromBackup()
         {
-            // Each call undoes one AddNumber. An empty stack leaves the value unchanged.
+            // Each call undoes one AddNumber, a digit after the point included. An empty stack
+            // leaves the value unchanged.
             if (backup.Count > 0)
             {
+                int places = decimals;
                 CurrentNumber = backup.Pop();
+                decimals = Math.Max(places - 1, 0);
             }
         }
 

@@ -33,16 +33,23 @@ namespace Calculator
         }
 
         /// <summary>
-        /// Gives the digits of a fraction, at least 0 and below 1, as a whole number: 0.25 gives
-        /// 25. The fraction is rounded to 8 decimals first, which drops the binary noise of
-        /// splitting it off a whole part below 2^26 (3.2 - 3 = 0.20000000000000018).
+        /// Gives the digits of a fraction, at least 0 and below 1, as a whole number, with
+        /// decimals digits when that is above 0: 0.5 with 2 gives 50. With 0 it gives all the
+        /// digits, 0.25 gives 25, and sets decimals to their count. Those are read after rounding
+        /// to 8 decimals, which drops the binary noise of splitting the fraction off a whole part
+        /// below 2^26 (3.2 - 3 = 0.20000000000000018).
         /// </summary>
-        public static double TakeRightPane(double rightPane)
+        public static double TakeRightPane(double rightPane, ref int decimals)
         {
+            if (decimals > 0)
+            {
+                return Math.Round(rightPane * Math.Pow(10, decimals));
+            }
             decimal digits = Math.Round((decimal)rightPane, 8);
             while (digits != decimal.Truncate(digits))
             {
                 digits *= 10;
+                decimals++;
             }
             return (double)digits;
         }

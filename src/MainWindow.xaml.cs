@@ -141,7 +141,8 @@ namespace Calculator
 
         private void button00_Click(object sender, RoutedEventArgs e)
         {
-            helper.CurrentNumber *= 100;
+            helper.AddNumber(0);
+            helper.AddNumber(0);
         }
 
         private void rF_Checked(object sender, RoutedEventArgs e)

@@ -55,8 +55,23 @@ namespace Calculator.Tests
             Assert.Equal("3.25", Screen(helper));
 
             helper.Clear();
-            Press(helper, "1234567.89");
-            Assert.Equal("1234567.89", Screen(helper));
+            Press(helper, "1234567890.25");
+            Assert.Equal("1234567890.25", Screen(helper));
+
+            helper.Clear();
+            Press(helper, "1.0507");
+            Assert.Equal("1.0507", Screen(helper));
+
+            // A negative value, as Paste or MR puts it on the screen, keeps its sign and digits.
+            helper.Clear();
+            helper.CurrentNumber = -2.5;
+            Press(helper, ".7");
+            Assert.Equal("-2.57", Screen(helper));
+
+            // A point pressed right after an operator starts the new number.
+            helper.Clear();
+            Press(helper, "1+.5=");
+            Assert.Equal("1.5", Screen(helper));
         }
 
         [Fact]
@@ -136,6 +151,12 @@ namespace Calculator.Tests
             Assert.Equal("1", Screen(helper));
             helper.TakeFromBackup();
             Assert.Equal("5", Screen(helper));
+
+            helper.Clear();
+            Press(helper, "1.05");
+            helper.TakeFromBackup();
+            Press(helper, "7");
+            Assert.Equal("1.07", Screen(helper));
         }
 
         [Theory]
