@@ -142,12 +142,12 @@ namespace Calculator
                     // This equals current*10 + num/100, so digits enter from the right with two
                     // decimals: 0.05 and 3 give (50+3)/100 = 0.53, and 0.53 and 7 give 5.37.
                     double number = (currentNumber * 1000 + num) / 100;
-                    if (Math.Abs((currentNumber * 1000 + num) / 100) < MaxValue) { CurrentNumber = number; }
+                    if (Math.Abs(number) < MaxValue) { CurrentNumber = number; }
                 }
                 else
                 {
                     double number = currentNumber * 10 + num;
-                    if (Math.Abs(currentNumber * 10 + num) < MaxValue) { CurrentNumber = number; }
+                    if (Math.Abs(number) < MaxValue) { CurrentNumber = number; }
                 }
             }
             else {
@@ -224,11 +224,7 @@ namespace Calculator
                     this.Operation = 0;
                 // The pending operator and its right operand are published before the result
                 // overwrites CurrentNumber.
-                if(fntype != FnType.Eq)
-                    ExpandItem = new KeyValuePair<FnType, double>(FnType, currentNumber);
-                    else
-                    ExpandItem = new KeyValuePair<FnType, double>(FnType, currentNumber); 
-                
+                ExpandItem = new KeyValuePair<FnType, double>(FnType, currentNumber);
                 fnpassed = true;
                 // Example: with 8, then Subract, then 3, then Eq, the first call stores 8 in
                 // TempCalculate. The second call computes 8-3=5 and clears the pending operator. A
