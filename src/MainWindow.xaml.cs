@@ -209,7 +209,7 @@ namespace Calculator
 
         private void btncopy_Click(object sender, RoutedEventArgs e)
         {
-            Clipboard.SetText(txtscreen.Text.ToString());
+            Clipboard.SetText(txtscreen.Text);
         }
 
         private void btnpaste_Click(object sender, RoutedEventArgs e)
@@ -252,7 +252,7 @@ namespace Calculator
 
         private void btnprint_Click(object sender, RoutedEventArgs e)
         {
-            System.Windows.Controls.PrintDialog pd = new System.Windows.Controls.PrintDialog();
+            PrintDialog pd = new PrintDialog();
             if (pd.ShowDialog() == true)
             {
                 pd.PrintVisual(vbox, "Printing Calculator Results");
@@ -268,7 +268,7 @@ namespace Calculator
             }
             catch (Exception ex)
             {
-                MessageBox.Show(ex.Message.ToString());
+                MessageBox.Show(ex.Message);
             }
         }
 
